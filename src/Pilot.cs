@@ -1,0 +1,3 @@
+namespace GarreMex.TunnelBookingApi;
+
+public record Pilot(string Name);

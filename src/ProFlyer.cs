@@ -1,0 +1,3 @@
+namespace GarreMex.TunnelBookingApi;
+
+public record ProFlyer<TProFlyerID>(TProFlyerID ID, string Name);
